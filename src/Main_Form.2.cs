@@ -1,7 +1,15 @@
+using CyUSB;
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using sdpApi1; // SDPprimer software
 using IniParser;
+using IniParser.Model;
 
 namespace GalviRen
 {
@@ -291,5 +299,282 @@ namespace GalviRen
             }
         }
 
+        // The adapter's FX2 chip answers at the chip's own vendor and product id until its
+        // firmware is loaded; the firmware file ships beside the program.
+        private const int AdapterVendorId = 0x04B4;
+        private const int AdapterProductId = 0x8613;
+        private const byte AdapterWriteRequest = 0xDD;
+
+        private void ConnectDeviceButton_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (SDPSelector.Checked)
+                {
+                    ConnectSDP();
+                }
+                else
+                {
+                    ConnectUSBAdapter();
+                }
+            }
+            catch (Exception ex)
+            {
+                log("Connection failed: " + ex.Message);
+            }
+            DeviceConnectionStatus.Text = protocol ? "SDP board connected" : FirmwareLoaded ? "USB adapter connected" : "Not connected";
+        }
+
+        private void ConnectUSBAdapter()
+        {
+            protocol = false;
+            FirmwareLoaded = false;
+            usbDevices = new USBDeviceList(CyConst.DEVICES_CYUSB);
+            connectedDevice = usbDevices[AdapterVendorId, AdapterProductId] as CyFX2Device;
+            if (connectedDevice == null)
+            {
+                log("USB adapter not found.");
+                return;
+            }
+            ConnectingLabel.Visible = true;
+            FirmwareLoaded = connectedDevice.LoadExternalRam(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "USB_adapter_firmware.hex"));
+            // The adapter starts again on its new firmware; the bar shows the wait.
+            for (int i = 0; i <= USBDelayBar.Maximum; i += 10)
+            {
+                USBDelayBar.Value = i;
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            ConnectingLabel.Visible = false;
+            log(FirmwareLoaded ? "USB adapter connected." : "USB adapter found, but its firmware did not load.");
+        }
+
+        private void ConnectSDP()
+        {
+            protocol = false;
+            sdp = new SdpBase();
+            session = new Spi(sdp.ID1Connector);
+            g_session = new Gpio(sdp.ID1Connector);
+            try
+            {
+                configQuiet(sdp.ID1Connector, 3);
+            }
+            catch (SdpApiErrEx ex) when (ex.number == SdpApiErrors.SDPSESS_MSG_NOT_SUPPORTED)
+            {
+                log("The SDP board's firmware has no quiet mode; update it. " + ex.Message);
+                messageShownToUser = true;
+            }
+            protocol = true;
+            log("SDP board connected.");
+        }
+
+        /// <summary>
+        /// Sends one register word, of the part's 24 or 32 bits, to the SDP board or the USB adapter.
+        /// </summary>
+        private void WriteRegister(string hexWord)
+        {
+            uint word;
+            int bits = Is24Bit ? 24 : 32;
+            if (!uint.TryParse(hexWord, NumberStyles.HexNumber, null, out word))
+            {
+                log("\"" + hexWord + "\" is not a hex word; nothing written.");
+                return;
+            }
+            if (protocol && session != null)
+            {
+                session.wordSize = bits;
+                session.writeU32(new uint[] { word });
+            }
+            else if (FirmwareLoaded && connectedDevice != null)
+            {
+                // The word's bytes, most significant first, then its bit count.
+                buffer_length = bits / 8 + 1;
+                for (int i = 0; i < bits / 8; i++)
+                {
+                    buffer[i] = (byte)(word >> (bits - 8 * (i + 1)));
+                }
+                buffer[bits / 8] = (byte)bits;
+                CyControlEndPoint endPoint = connectedDevice.ControlEndPt;
+                endPoint.ReqType = CyConst.REQ_VENDOR;
+                endPoint.ReqCode = AdapterWriteRequest;
+                XferSuccess = endPoint.XferData(ref buffer, ref buffer_length);
+                if (!XferSuccess)
+                {
+                    log("USB transfer of 0x" + hexWord + " failed.");
+                    return;
+                }
+            }
+            else
+            {
+                log("Not connected: 0x" + hexWord + " was not written.");
+                return;
+            }
+            log("Wrote 0x" + word.ToString(bits == 24 ? "X6" : "X8") + ".");
+        }
+
+        /// <summary>
+        /// Writes the part's registers from the highest down to R0.
+        /// </summary>
+        private void WriteAllButton_Click(object sender, EventArgs e)
+        {
+            TextBox[] registerBoxes = { R0Box, R1Box, R2Box, R3Box, R4Box };
+            for (int i = Is24Bit ? 3 : 4; i >= 0; i--)
+            {
+                WriteRegister(registerBoxes[i].Text);
+            }
+        }
+
+        private void R1ReservedBox_ValueChanged(object sender, EventArgs e)
+        {
+            BuildRegisters();
+            if (ADF4157R1ReservedAutowriteBox.Checked)
+            {
+                WriteR1Button.PerformClick();
+            }
+        }
+
+        private void SweepStartButton_Click(object sender, EventArgs e)
+        {
+            double[] values = new double[4];
+            if (!ReadBoxes(values, SweepStartBox, SweepStopBox, SweepSpacingBox, SweepDelayBox))
+            {
+                return;
+            }
+            double start = values[0], stop = values[1], spacing = Math.Abs(values[2]), delay = values[3];
+            if (spacing == 0)
+            {
+                log("Sweep not started: the spacing is 0.");
+                return;
+            }
+            int steps = (int)Math.Floor(Math.Abs(stop - start) * 1000 / spacing + 1e-9);
+            double direction = stop < start ? -1 : 1;
+            SweepActive = true;
+            for (int i = 0; i <= steps && SweepActive; i++)
+            {
+                RFOutFreqBox.Text = (start + direction * i * spacing / 1000).ToString();
+                WriteAllButton.PerformClick();
+                SweepCurrent.Text = RFOutFreqBox.Text;
+                SweepProgress.Value = 100 * (i + 1) / (steps + 1);
+                SweepPercentage.Text = SweepProgress.Value + " %";
+                time_remaining.Text = ((steps - i) * delay / 1000).ToString("0.0") + " s";
+                Wait(delay);
+            }
+            SweepActive = false;
+        }
+
+        private void HopStartButton_Click(object sender, EventArgs e)
+        {
+            double[] values = new double[3];
+            if (!ReadBoxes(values, HopFABox, HopFBBox, HopDelayBox))
+            {
+                return;
+            }
+            HopActive = true;
+            for (int i = 0; HopActive; i = 1 - i)
+            {
+                RFOutFreqBox.Text = values[i].ToString();
+                WriteAllButton.PerformClick();
+                HopCurrent.Text = RFOutFreqBox.Text;
+                Wait(values[2]);
+            }
+        }
+
+        private bool ReadBoxes(double[] values, params TextBox[] boxes)
+        {
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                if (!double.TryParse(boxes[i].Text, out values[i]))
+                {
+                    log("Not started: " + boxes[i].Name + " is empty or not a number.");
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Waits while the window stays responsive, so that a Stop button can be clicked.
+        /// </summary>
+        private static void Wait(double milliseconds)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                Thread.Sleep(1);
+            }
+        }
+
+        private void SaveConfigurationStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (SaveConfigurationDialog.ShowDialog() == DialogResult.OK)
+            {
+                SaveConfiguration(SaveConfigurationDialog.FileName);
+            }
+        }
+
+        private void LoadConfigurationStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (LoadConfigurationDialog.ShowDialog() == DialogResult.OK)
+            {
+                LoadConfiguration(LoadConfigurationDialog.FileName);
+            }
+        }
+
+        private IEnumerable<Control> SettingsInputs()
+        {
+            return RFSettingsGroup.Controls.Cast<Control>().Concat(SettingsGroup.Controls.Cast<Control>());
+        }
+
+        /// <summary>
+        /// Writes the part and each input of the two settings groups, by Name, to an INI file.
+        /// </summary>
+        private void SaveConfiguration(string fileName)
+        {
+            IniData data = new IniData();
+            data.Sections.AddSection("Part");
+            data.Sections.AddSection("Settings");
+            data["Part"]["Name"] = DeviceSelectorGroup.Controls.OfType<RadioButton>().First(part => part.Checked).Name;
+            foreach (Control input in SettingsInputs())
+            {
+                if (input is ComboBox) data["Settings"][input.Name] = ((ComboBox)input).SelectedIndex.ToString();
+                else if (input is CheckBox) data["Settings"][input.Name] = ((CheckBox)input).Checked.ToString();
+                else if (input is NumericUpDown) data["Settings"][input.Name] = ((NumericUpDown)input).Value.ToString();
+                else if (input is TextBox) data["Settings"][input.Name] = input.Text;
+            }
+            new FileIniDataParser().WriteFile(fileName, data);
+        }
+
+        private void LoadConfiguration(string fileName)
+        {
+            try
+            {
+                IniData data = new FileIniDataParser().ReadFile(fileName);
+                ((RadioButton)Controls.Find(data["Part"]["Name"], true)[0]).Checked = true;
+                foreach (KeyData setting in data["Settings"])
+                {
+                    Control input = Controls.Find(setting.KeyName, true)[0];
+                    if (input is ComboBox) ((ComboBox)input).SelectedIndex = Convert.ToInt32(setting.Value);
+                    else if (input is CheckBox) ((CheckBox)input).Checked = Convert.ToBoolean(setting.Value);
+                    else if (input is NumericUpDown) ((NumericUpDown)input).Value = Convert.ToDecimal(setting.Value);
+                    else input.Text = setting.Value;
+                }
+                BuildRegisters();
+            }
+            catch
+            {
+                MessageBox.Show("Invalid input file.");
+            }
+        }
+
+        private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            MessageBox.Show("GalviRen " + typeof(Main_Form).Assembly.GetName().Version, "About GalviRen");
+        }
+
+        private void ProductPage_Click(object sender, EventArgs e)
+        {
+            Process.Start("http://www.vendor.example/en/products/" + ((ToolStripItem)sender).Text.ToLower() + ".html");
+        }
     }
 }

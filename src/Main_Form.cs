@@ -1,7 +1,6 @@
 using CyUSB;
-using INIFileParser;
-using INIFileParser.Model;
-using Sdp;
+using IniParser;
+using IniParser.Model;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -18,6 +17,11 @@ namespace GalviRen
 {
     public partial class Main_Form : Form
     {
+        public Main_Form()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Each checked part's branch runs in order as a separate if, so a later branch's settings
         /// win over an earlier one's. InitializeMenus then applies defaults to the lists the branch
@@ -888,6 +892,258 @@ namespace GalviRen
             }
             // Rebuild runs after the boxes are enabled or disabled, in both modes.
             this.BuildRegisters();
+        }
+
+        /// <summary>
+        /// Leaves the state that the ADF4153 branch of ChangePart builds on: what any branch hides
+        /// is shown, the ADF41513 controls are hidden, and the lists that branches refill hold
+        /// their ADF4153 entries.
+        /// </summary>
+        private void ResetAllBoxes()
+        {
+            foreach (Control control in new Control[] { RefD2Box, PhaseValueLabel, PhaseValueBox, CSRBox, CSRLabel, SDResetBox, SDResetLabel, ClkDivModeLabel, ClkDivModeBox, ClockDividerValueBox, ClockDividerValueLabel, NegBleedBox, NegBleedLabel, R4HexBox, WriteR4HexButton, label5, label9, WriteR4Button, R4Box, _0xLabel7, NoiseSpurBox, NoiseSpurLabel, FastLockTimerResyncBox, FastLockTimerResyncLabel, LoadControlBox, LoadControlLabel, FastLockBox, FastLockLabel, ResyncBox, ResyncLabel, LockDetectPrecisionBox, LockDetectPrecisionLabel })
+            {
+                control.Visible = true;
+            }
+            foreach (Control control in new Control[] { label11, ReadbackControlBox, label12, LockDetectModeBox, label13, LOLBox, label14, NegBleedCurrentBox, label15, ChargeCancellationBox, label16, ABPBox, label17, WBModeBox, label18, LESelBox, label19, NSelBox, label20, RefBufSelectBox, label21, DitherBox, label22, label23, PhaseAdjBox, label24, RegulatorPowerdownBox, label26, FixedModBox, label29, AutomaticINTFRACMODBox, ReadbackGroup })
+            {
+                control.Visible = false;
+            }
+            // Back to variable modulus before the branch runs, so that InitializeMenus does not
+            // undo a read-only channel spacing that the branch sets.
+            this.FixedModBox.SelectedIndex = 0;
+            this.ChannelSpacingBox.ReadOnly = false;
+            this.FastLockTimerResyncLabel.Text = "Resync Delay:";
+            this.FastLockTimerResyncLabel.Location = new Point(10, 247);
+            Refill(MuxoutBox, "Three-state output", "Digital Lock Detect", "N divider output", "DVdd", "R divider output", "Analog Lock Detect", "Serial Data Output", "DGND");
+            Refill(NoiseSpurBox, "Lowest noise mode", "Low noise and spur mode", "Lowest spur mode");
+            Refill(LockDetectPrecisionBox, "24 PFD cycles", "40 PFD cycles");
+            Refill(LoadControlBox, "Normal", "Load Resync Delay");
+            Refill(ClkDivModeBox, "Clock Divider Off", "Fast-Lock Divider", "Resync Divider", "Reserved");
+            Refill(PLLTestmodesBox, "Normal operation");
+            Refill(SDTestmodesBox, "Normal operation");
+            Refill(ChargePumpSettingBox, "0.31", "0.63", "0.94", "1.25", "1.57", "1.88", "2.19", "2.50", "2.81", "3.13", "3.44", "3.75", "4.06", "4.38", "4.69", "5.00");
+        }
+
+        private static void Refill(ComboBox box, params object[] items)
+        {
+            box.Items.Clear();
+            box.Items.AddRange(items);
+        }
+
+        /// <summary>
+        /// Appends the message, with the time, as a new line of the event log.
+        /// </summary>
+        private void log(string message)
+        {
+            this.EventLog.AppendText(DateTime.Now.ToString("HH:mm:ss") + "  " + message + Environment.NewLine);
+        }
+
+        private bool Is24Bit
+        {
+            get { return this.ADF4153.Checked || this.ADF4154.Checked; }
+        }
+
+        private void Input_Changed(object sender, EventArgs e)
+        {
+            // INT, FRAC and MOD are inputs only in manual mode; in automatic mode BuildRegisters
+            // writes them.
+            if (this.AutomaticINTFRACMODBox.SelectedIndex == 0 && (sender == this.INTBox || sender == this.FRACBox || sender == this.MODBox))
+            {
+                return;
+            }
+            this.BuildRegisters();
+        }
+
+        /// <summary>
+        /// Reads the inputs, computes INT, FRAC, MOD and the PFD and shows the chosen part's
+        /// registers and the warnings. While ChangePart has a list empty it changes nothing; a
+        /// field that is empty or not a number is named and the registers stay as they were.
+        /// </summary>
+        private void BuildRegisters()
+        {
+            ComboBox[] lists = { PrescalerBox, RcounterBox, ChargePumpSettingBox, ChargePump3StateBox, PhaseDetectorPolarityBox, MuxoutBox, PowerDownBox, LockDetectPrecisionBox, CounterResetBox, LoadControlBox, NoiseSpurBox, ResyncBox, CSRBox, SDResetBox, ClkDivModeBox, NegBleedBox, FastLockBox, PLLTestmodesBox, SDTestmodesBox, AutomaticINTFRACMODBox, FixedModBox, ReadbackControlBox, LockDetectModeBox, LOLBox, NegBleedCurrentBox, ChargeCancellationBox, ABPBox, WBModeBox, LESelBox, NSelBox, RefBufSelectBox, DitherBox, PhaseAdjBox, RegulatorPowerdownBox };
+            if (Array.Exists(lists, box => box.SelectedIndex < 0))
+            {
+                return;
+            }
+            List<string> warnings = new List<string>();
+            bool manual = this.AutomaticINTFRACMODBox.SelectedIndex != 0;
+            bool fixedModulus = this.ADF4157.Checked || (this.ADF41513.Checked && this.FixedModBox.SelectedIndex == 1);
+            this.RFout = ReadNumber(this.RFOutFreqBox, this.RFVCOOutputFrequencyLabel, warnings);
+            this.REFin = ReadNumber(this.RefFreqBox, this.ReferenceFrequencyLabel, warnings);
+            this.ChannelSpacing = ReadNumber(this.ChannelSpacingBox, this.ChannelSpacingLabel, warnings);
+            this.PhaseValue = (int)ReadNumber(this.PhaseValueBox, this.PhaseValueLabel, warnings);
+            this.FastLockTimerResyncDelay = (uint)ReadNumber(this.FastLockTimerResyncBox, this.FastLockTimerResyncLabel, warnings);
+            if (manual)
+            {
+                this.INT = (uint)ReadNumber(this.INTBox, this.ALabel, warnings);
+                this.FRAC = (uint)ReadNumber(this.FRACBox, this.BLabel, warnings);
+                this.MOD = (uint)ReadNumber(this.MODBox, this.PLabel, warnings);
+            }
+            if (warnings.Count > 0)
+            {
+                ShowWarnings(warnings);
+                return;
+            }
+            this.R = Convert.ToInt32(this.RcounterBox.SelectedItem);
+            this.Prescaler = (byte)this.PrescalerBox.SelectedIndex;
+            this.CPsetting = (byte)this.ChargePumpSettingBox.SelectedIndex;
+            this.CP3state = (byte)this.ChargePump3StateBox.SelectedIndex;
+            this.PDPolarity = (byte)this.PhaseDetectorPolarityBox.SelectedIndex;
+            this.Muxout = (byte)this.MuxoutBox.SelectedIndex;
+            this.Powerdown = (byte)this.PowerDownBox.SelectedIndex;
+            this.LDP = (byte)this.LockDetectPrecisionBox.SelectedIndex;
+            this.CounterReset = (byte)this.CounterResetBox.SelectedIndex;
+            this.LoadControl = (byte)this.LoadControlBox.SelectedIndex;
+            this.NoiseSpur = (byte)this.NoiseSpurBox.SelectedIndex;
+            this.Resync = (byte)this.ResyncBox.SelectedIndex;
+            this.CSR = (byte)this.CSRBox.SelectedIndex;
+            this.SDReset = (byte)this.SDResetBox.SelectedIndex;
+            this.CLKDivMode = (byte)this.ClkDivModeBox.SelectedIndex;
+            this.NegBleed = (byte)this.NegBleedBox.SelectedIndex;
+            this.FastLock = (byte)this.FastLockBox.SelectedIndex;
+            this.PLLTestmodes = (byte)this.PLLTestmodesBox.SelectedIndex;
+            this.SDTestmodes = (byte)this.SDTestmodesBox.SelectedIndex;
+            this.RefDoubler = (byte)(this.RefDoublerBox.Checked ? 1 : 0);
+            this.RefD2 = (byte)(this.RefD2Box.Checked ? 1 : 0);
+            this.CLKDivValue = (int)this.ClockDividerValueBox.Value;
+            this.PFDFreq = this.REFin * (1 + this.RefDoubler) / (this.R * (1 + this.RefD2));
+
+            if (manual)
+            {
+                this.N = this.INT + (double)this.FRAC / this.MOD;
+            }
+            else
+            {
+                this.N = this.RFout / this.PFDFreq;
+                this.INT = (uint)this.N;
+                this.temp = fixedModulus ? 33554432.0 : Math.Round(this.PFDFreq * 1000.0 / this.ChannelSpacing);
+                this.MOD = (uint)Math.Max(1.0, Math.Min(this.temp, uint.MaxValue));
+                this.FRAC = (uint)Math.Round((this.N - this.INT) * this.MOD);
+                if (this.FRAC == this.MOD)
+                {
+                    this.INT++;
+                    this.FRAC = 0;
+                }
+                // Not in fixed modulus, whose MOD the chip takes as 2^25 whatever is written.
+                if (this.enableFRACMODGCDToolStripMenuItem.Checked && this.FRAC != 0 && !fixedModulus)
+                {
+                    uint divisor = this.FRAC, rest = this.MOD;
+                    while (rest != 0)
+                    {
+                        this.MODtemp = divisor % rest;
+                        divisor = rest;
+                        rest = this.MODtemp;
+                    }
+                    this.FRAC /= divisor;
+                    this.MOD /= divisor;
+                }
+                this.INTBox.Text = this.INT.ToString();
+                this.FRACBox.Text = this.FRAC.ToString();
+                this.MODBox.Text = this.MOD.ToString();
+            }
+            this.PFDFreqBox.Text = this.PFDBox.Text = this.PFDFreq.ToString();
+            this.NvalueLabel.Text = this.N.ToString();
+            this.RFoutBox.Text = ((this.INT + (double)this.FRAC / this.MOD) * this.PFDFreq).ToString();
+
+            if (this.RFout < this.RFoutMin || this.RFout > this.RFoutMax)
+            {
+                warnings.Add(string.Format("RF output {0} MHz is outside {1} to {2} MHz.", this.RFout, this.RFoutMin, this.RFoutMax));
+            }
+            if (this.REFin > this.REFinMax)
+            {
+                warnings.Add(string.Format("Reference {0} MHz is above {1} MHz.", this.REFin, this.REFinMax));
+            }
+            if (this.PFDFreq > this.PFDMax)
+            {
+                warnings.Add(string.Format("PFD {0} MHz is above {1} MHz.", this.PFDFreq, this.PFDMax));
+            }
+            uint intMax = this.Is24Bit ? 511u : this.ADF41513.Checked ? 65535u : 4095u;
+            if (this.INT > intMax)
+            {
+                warnings.Add(string.Format("INT {0} is too large for its field (at most {1}).", this.INT, intMax));
+            }
+            uint modMax = fixedModulus ? 33554432u : 4095u;
+            if (this.MOD > modMax)
+            {
+                warnings.Add(string.Format("MOD {0} is too large for its field (at most {1}).", this.MOD, modMax));
+            }
+            uint intMin = this.Prescaler == 0 ? (this.Is24Bit ? 31u : 23u) : (this.Is24Bit ? 91u : 75u);
+            this.PrescalerWarningIcon.Visible = this.INT < intMin;
+            this.WarningTooltip.SetToolTip(this.PrescalerWarningIcon, string.Format("INT {0} is below {1}, the least that the {2} prescaler allows.", this.INT, intMin, this.PrescalerBox.Text));
+            ShowWarnings(warnings);
+
+            uint[] registers;
+            if (this.Is24Bit)
+            {
+                registers = new uint[]
+                {
+                    (uint)this.FastLock << 23 | (this.INT & 0x1FF) << 14 | (this.FRAC & 0xFFF) << 2,
+                    (uint)this.LoadControl << 23 | (uint)this.Muxout << 20 | (uint)this.Prescaler << 19 | (uint)this.RefDoubler << 18 | (uint)(this.R & 0xF) << 14 | ((this.LoadControl == 1 ? this.FastLockTimerResyncDelay : this.MOD) & 0xFFF) << 2 | 1,
+                    (uint)this.Resync << 11 | (uint)this.CPsetting << 7 | (uint)this.PDPolarity << 6 | (uint)this.LDP << 5 | (uint)this.Powerdown << 4 | (uint)this.CP3state << 3 | (uint)this.CounterReset << 2 | 2,
+                    (this.NoiseSpur == 0 ? 0u : this.NoiseSpur == 1 ? 0x70u : 0x470u) | 3
+                };
+            }
+            else
+            {
+                uint r0 = (uint)this.Muxout << 27, r1, r2, r3;
+                if (this.ADF4156.Checked)
+                {
+                    r0 |= (this.INT & 0xFFF) << 15 | (this.FRAC & 0xFFF) << 3;
+                    r1 = (uint)(this.PhaseValue & 0xFFF) << 3 | 1;
+                }
+                else if (this.ADF4157.Checked)
+                {
+                    this.FRAC_MSB = this.FRAC >> 13;
+                    this.FRAC_LSB = this.FRAC & 0x1FFF;
+                    r0 |= (this.INT & 0xFFF) << 15 | (this.FRAC_MSB & 0xFFF) << 3;
+                    r1 = this.FRAC_LSB << 15 | ((uint)this.R1ReservedBox.Value & 0xFFF) << 3 | 1;
+                }
+                else
+                {
+                    this.FRAC_MSB = this.FRAC >> 17;
+                    this.FRAC_LSB = this.FRAC & 0x1FFFF;
+                    r0 |= (this.INT & 0xFFFF) << 11 | (this.FRAC_MSB & 0xFF) << 3;
+                    r1 = this.FRAC_LSB << 15 | (uint)(this.PhaseValue & 0xFFF) << 3 | 1;
+                }
+                uint modField = fixedModulus ? 0 : this.MOD & 0xFFF;
+                r3 = (uint)this.SDReset << 14 | (uint)this.PDPolarity << 6 | (uint)this.Powerdown << 5 | (uint)this.CP3state << 4 | (uint)this.CounterReset << 3 | 3;
+                if (this.ADF41513.Checked)
+                {
+                    r2 = (uint)this.CPsetting << 28 | (uint)this.Prescaler << 27 | (uint)this.RefD2 << 26 | (uint)this.RefDoubler << 25 | (uint)(this.R & 0x3FF) << 15 | modField << 3 | 2;
+                    r3 |= (uint)(this.ReadbackControlBox.SelectedIndex << 7 | this.LockDetectModeBox.SelectedIndex << 8 | this.LOLBox.SelectedIndex << 9 | this.NegBleedCurrentBox.SelectedIndex << 10 | this.NegBleed << 13 | this.WBModeBox.SelectedIndex << 15 | this.LESelBox.SelectedIndex << 16 | this.NSelBox.SelectedIndex << 17 | this.RefBufSelectBox.SelectedIndex << 18 | this.DitherBox.SelectedIndex << 19 | this.PhaseAdjBox.SelectedIndex << 20 | this.FixedModBox.SelectedIndex << 21 | this.ChargeCancellationBox.SelectedIndex << 22 | this.ABPBox.SelectedIndex << 23 | this.RegulatorPowerdownBox.SelectedIndex << 25);
+                }
+                else
+                {
+                    r2 = (uint)this.NoiseSpur << 29 | (uint)this.CSR << 28 | (uint)this.CPsetting << 24 | (uint)this.Prescaler << 22 | (uint)this.RefD2 << 21 | (uint)this.RefDoubler << 20 | (uint)(this.R & 0x1F) << 15 | modField << 3 | 2;
+                    r3 |= (uint)this.LDP << 7 | (uint)this.NegBleed << 15;
+                }
+                uint r4 = (uint)this.SDTestmodes << 27 | (uint)this.PLLTestmodes << 22 | (uint)this.CLKDivMode << 19 | (uint)(this.CLKDivValue & 0xFFF) << 7 | 4;
+                registers = new uint[] { r0, r1, r2, r3, r4 };
+            }
+            TextBox[] registerBoxes = { R0Box, R1Box, R2Box, R3Box, R4Box };
+            TextBox[] hexBoxes = { R0HexBox, R1HexBox, R2HexBox, R3HexBox, R4HexBox };
+            for (int i = 0; i < registers.Length; i++)
+            {
+                registerBoxes[i].Text = hexBoxes[i].Text = registers[i].ToString(this.Is24Bit ? "X6" : "X8");
+            }
+        }
+
+        private static double ReadNumber(TextBox box, Label caption, List<string> warnings)
+        {
+            double value;
+            if (!double.TryParse(box.Text, out value))
+            {
+                warnings.Add(caption.Text.TrimEnd(':') + " is empty or not a number.");
+            }
+            return value;
+        }
+
+        private void ShowWarnings(List<string> warnings)
+        {
+            this.WarningsLabel.Text = string.Join(Environment.NewLine, warnings);
+            this.WarningsPanel.Visible = warnings.Count > 0;
         }
     }
 }
