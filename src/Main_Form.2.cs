@@ -417,10 +417,9 @@ namespace GalviRen
         /// </summary>
         private void WriteAllButton_Click(object sender, EventArgs e)
         {
-            TextBox[] registerBoxes = { R0Box, R1Box, R2Box, R3Box, R4Box };
             for (int i = Is24Bit ? 3 : 4; i >= 0; i--)
             {
-                WriteRegister(registerBoxes[i].Text);
+                WriteRegister(RegisterBoxes[i].Text);
             }
         }
 

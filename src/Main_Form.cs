@@ -944,6 +944,12 @@ namespace GalviRen
             get { return this.ADF4153.Checked || this.ADF4154.Checked; }
         }
 
+        /// <summary>R0Box to R4Box, indexed by register number.</summary>
+        private TextBox[] RegisterBoxes
+        {
+            get { return new TextBox[] { this.R0Box, this.R1Box, this.R2Box, this.R3Box, this.R4Box }; }
+        }
+
         private void Input_Changed(object sender, EventArgs e)
         {
             // INT, FRAC and MOD are inputs only in manual mode; in automatic mode BuildRegisters
@@ -1122,7 +1128,7 @@ namespace GalviRen
                 uint r4 = (uint)this.SDTestmodes << 27 | (uint)this.PLLTestmodes << 22 | (uint)this.CLKDivMode << 19 | (uint)(this.CLKDivValue & 0xFFF) << 7 | 4;
                 registers = new uint[] { r0, r1, r2, r3, r4 };
             }
-            TextBox[] registerBoxes = { R0Box, R1Box, R2Box, R3Box, R4Box };
+            TextBox[] registerBoxes = this.RegisterBoxes;
             TextBox[] hexBoxes = { R0HexBox, R1HexBox, R2HexBox, R3HexBox, R4HexBox };
             for (int i = 0; i < registers.Length; i++)
             {
