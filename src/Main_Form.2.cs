@@ -98,13 +98,14 @@ namespace GalviRen
         private void importADIsimPLL(string ADIsimPLL_import_file)
         {
             FileIniDataParser parser = new FileIniDataParser();
-            IniData data = parser.LoadFile(ADIsimPLL_import_file);
+            IniData data;
 
             try
             {
-                // The Chip value must equal the name of a chip RadioButton. No match, or a control
-                // that is not a RadioButton, throws here, and after the message the import goes on
-                // with whichever chip is already checked.
+                // A file that cannot be read or parsed, a Chip value that names no chip
+                // RadioButton, or a control that is not a RadioButton throws here, and after the
+                // message nothing is imported.
+                data = parser.LoadFile(ADIsimPLL_import_file);
                 Control[] matches = this.Controls.Find(data["ChipSettings"]["Chip"], true);
                 RadioButton ADIsim_chip_setting = matches[0] as RadioButton;
                 ADIsim_chip_setting.Checked = true;
@@ -112,6 +113,7 @@ namespace GalviRen
             catch
             {
                 MessageBox.Show("Invalid input file.");
+                return;
             }
 
             // Runs before any imported field is applied, so every value present in the file

@@ -786,13 +786,14 @@ namespace GalviRen
             }
             else
             {
+                // The largest FRAC: 2^25 - 1 with FixedModBox at index 1, else MOD - 1.
+                uint fracMax = this.FixedModBox.SelectedIndex == 1 ? 33554431u : this.MOD - 1u;
                 if (this.ChannelUpDownButton.Value > (decimal)this.ChannelUpDownCount)
                 {
-                    // 33554431 is 2^25 - 1, the largest FRAC this step reaches. One more step up
-                    // carries into INT and restarts FRAC at 0. The test reads the FRAC field while
-                    // the step reads and writes FRACBox text, so the two must agree before a
-                    // click.
-                    if (this.FRAC == 33554431u)
+                    // One step up from the largest FRAC carries into INT and restarts FRAC at 0.
+                    // The test reads the FRAC field while the step reads and writes FRACBox text,
+                    // so the two must agree before a click.
+                    if (this.FRAC == fracMax)
                     {
                         this.INTBox.Text = (Convert.ToUInt32(this.INTBox.Text) + 1u).ToString();
                         this.FRACBox.Text = "0";
@@ -804,12 +805,11 @@ namespace GalviRen
                 }
                 else
                 {
-                    // A step down borrows from INT only when FRAC is 0 and FixedModBox is at index
-                    // 1. FRAC then restarts at 2^25 - 1.
-                    if (this.FRAC == 0u & this.FixedModBox.SelectedIndex == 1)
+                    // A step down from FRAC 0 borrows from INT and restarts FRAC at the largest.
+                    if (this.FRAC == 0u)
                     {
                         this.INTBox.Text = (Convert.ToUInt32(this.INTBox.Text) - 1u).ToString();
-                        this.FRACBox.Text = "33554431";
+                        this.FRACBox.Text = fracMax.ToString();
                     }
                     else
                     {
@@ -985,7 +985,8 @@ namespace GalviRen
             {
                 this.INT = (uint)ReadNumber(this.INTBox, this.ALabel, warnings);
                 this.FRAC = (uint)ReadNumber(this.FRACBox, this.BLabel, warnings);
-                this.MOD = (uint)ReadNumber(this.MODBox, this.PLabel, warnings);
+                // With a fixed modulus the chip takes MOD as 2^25 whatever the box holds.
+                this.MOD = fixedModulus ? 33554432u : (uint)ReadNumber(this.MODBox, this.PLabel, warnings);
             }
             if (warnings.Count > 0)
             {

@@ -146,6 +146,13 @@ namespace GalviRen.Tests
             Pick("FixedModBox", 1);
             Assert.Equal("33554432", Text("MODBox"));
             Assert.Equal("78008002", Text("R2Box"));
+
+            // In manual mode too the output follows the fixed modulus, not the MOD box.
+            Pick("FixedModBox", 0);
+            Pick("AutomaticINTFRACMODBox", 1);
+            Pick("FixedModBox", 1);
+            Type("FRACBox", "16777216");
+            Assert.Equal("12050", Text("RFoutBox"));
         }
 
         [Fact]
@@ -193,6 +200,13 @@ namespace GalviRen.Tests
             Find<NumericUpDown>("ChannelUpDownButton").Value = 1;
             Assert.Equal("4", Text("FRACBox"));
             Assert.Equal("00020009", Text("R1Box"));
+
+            // At FRAC 0 a step down borrows from INT, and at MOD - 1 a step up carries into it.
+            Type("FRACBox", "0");
+            Find<NumericUpDown>("ChannelUpDownButton").Value = 0;
+            Assert.Equal(new[] { "99", "9" }, new[] { Text("INTBox"), Text("FRACBox") });
+            Find<NumericUpDown>("ChannelUpDownButton").Value = 1;
+            Assert.Equal(new[] { "100", "0" }, new[] { Text("INTBox"), Text("FRACBox") });
         }
 
         [Fact]
@@ -360,6 +374,18 @@ namespace GalviRen.Tests
             Assert.Equal("ADF4156", Text("PartInUseLabel2"));
             Assert.Equal(new[] { "5900", "100", "20", "2" }, new[] { Text("RFOutFreqBox"), Text("ChannelSpacingBox"), Text("RefFreqBox"), Text("RcounterBox") });
             Assert.Equal(new[] { "01270000", "00410322" }, new[] { Text("R0Box"), Text("R2Box") });
+
+            // A file that does not parse is reported and changes nothing.
+            File.WriteAllText(file, "[ChipSettings\nChip=ADF4153\n");
+            int messages = 0;
+            Timer answer = new Timer { Interval = 100 };
+            answer.Tick += (sender, e) => { foreach (Form shown in Application.OpenForms.Cast<Form>().Where(shown => shown != form).ToArray()) { messages++; shown.Close(); } };
+            answer.Start();
+            Invoke("importADIsimPLL", file);
+            answer.Stop();
+            File.Delete(file);
+            Assert.Equal(1, messages);
+            Assert.Equal(new[] { "ADF4156", "5900", "01270000" }, new[] { Text("PartInUseLabel2"), Text("RFOutFreqBox"), Text("R0Box") });
         }
 
         [Fact]
