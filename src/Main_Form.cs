@@ -786,8 +786,8 @@ namespace GalviRen
             }
             else
             {
-                // The largest FRAC: 2^25 - 1 with FixedModBox at index 1, else MOD - 1.
-                uint fracMax = this.FixedModBox.SelectedIndex == 1 ? 33554431u : this.MOD - 1u;
+                // The largest FRAC. BuildRegisters has set MOD, 2^25 with a fixed modulus.
+                uint fracMax = this.MOD - 1u;
                 if (this.ChannelUpDownButton.Value > (decimal)this.ChannelUpDownCount)
                 {
                     // One step up from the largest FRAC carries into INT and restarts FRAC at 0.
