@@ -281,7 +281,6 @@ namespace GalviRen
         private uint FRAC;
         private uint INT;
         private uint FastLockTimerResyncDelay;
-        private uint MODtemp;
         private uint FRAC_MSB;
         private uint FRAC_LSB;
         private int R;
@@ -316,7 +315,6 @@ namespace GalviRen
         private double PFDMax;
         private double ChannelSpacing;
         private double N;
-        private double temp;
         private int ChannelUpDownCount;
         private bool SweepActive;
         private bool HopActive;

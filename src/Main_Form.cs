@@ -1025,8 +1025,8 @@ namespace GalviRen
             {
                 this.N = this.RFout / this.PFDFreq;
                 this.INT = (uint)this.N;
-                this.temp = fixedModulus ? 33554432.0 : Math.Round(this.PFDFreq * 1000.0 / this.ChannelSpacing);
-                this.MOD = (uint)Math.Max(1.0, Math.Min(this.temp, uint.MaxValue));
+                double modulus = fixedModulus ? 33554432.0 : Math.Round(this.PFDFreq * 1000.0 / this.ChannelSpacing);
+                this.MOD = (uint)Math.Max(1.0, Math.Min(modulus, uint.MaxValue));
                 this.FRAC = (uint)Math.Round((this.N - this.INT) * this.MOD);
                 if (this.FRAC == this.MOD)
                 {
@@ -1039,9 +1039,9 @@ namespace GalviRen
                     uint divisor = this.FRAC, rest = this.MOD;
                     while (rest != 0)
                     {
-                        this.MODtemp = divisor % rest;
+                        uint remainder = divisor % rest;
                         divisor = rest;
-                        rest = this.MODtemp;
+                        rest = remainder;
                     }
                     this.FRAC /= divisor;
                     this.MOD /= divisor;
