@@ -674,20 +674,14 @@ namespace GalviRen
                 // lists they are not rounded, so the first entry shows 0.3125, not 0.31.
                 for (int i = 1; i < 17; i++)
                 {
-                    this.ChargePumpSettingBox.Items.AddRange(new object[]
-                    {
-                        (double)i * 0.3125
-                    });
+                    this.ChargePumpSettingBox.Items.Add(i * 0.3125);
                 }
                 this.RcounterBox.Items.Clear();
                 // For this part the entries are boxed ints 1 to 1024, not strings as for the other
                 // parts. Code reading SelectedItem has to handle both kinds.
                 for (int j = 1; j < 1025; j++)
                 {
-                    this.RcounterBox.Items.AddRange(new object[]
-                    {
-                        j
-                    });
+                    this.RcounterBox.Items.Add(j);
                 }
                 // The widest limits of the parts here: output down to 1, reference up to 500 and
                 // PFD up to 128.
@@ -775,7 +769,7 @@ namespace GalviRen
             // typed FRAC word by one.
             if (this.AutomaticINTFRACMODBox.SelectedIndex == 0)
             {
-                if (this.ChannelUpDownButton.Value > (decimal)this.ChannelUpDownCount)
+                if (this.ChannelUpDownButton.Value > this.ChannelUpDownCount)
                 {
                     this.RFOutFreqBox.Text = (Convert.ToDouble(this.RFOutFreqBox.Text) + Convert.ToDouble(this.ChannelSpacingBox.Text) / 1000.0).ToString();
                 }
@@ -788,7 +782,7 @@ namespace GalviRen
             {
                 // The largest FRAC. BuildRegisters has set MOD, 2^25 with a fixed modulus.
                 uint fracMax = this.MOD - 1u;
-                if (this.ChannelUpDownButton.Value > (decimal)this.ChannelUpDownCount)
+                if (this.ChannelUpDownButton.Value > this.ChannelUpDownCount)
                 {
                     // One step up from the largest FRAC carries into INT and restarts FRAC at 0.
                     // The test reads the FRAC field while the step reads and writes FRACBox text,
