@@ -764,7 +764,7 @@ namespace GalviRen
         /// frequency; only which way it moved against ChannelUpDownCount is used.
         /// </summary>
         private void ChannelUpDownButton_ValueChanged(object sender, EventArgs e)
-                {
+        {
             // Index 0 steps the output frequency by one channel spacing. Any other index steps the
             // typed FRAC word by one.
             if (this.AutomaticINTFRACMODBox.SelectedIndex == 0)
