@@ -91,8 +91,8 @@ namespace GalviRen
 
         private void FlashSDPLEDButton_Click(object sender, EventArgs e)
         {
-            // Does nothing unless protocol is set and a session exists.
-            if ((protocol) && (session != null)) sdp.flashLed1();
+            // Does nothing unless the SDP board is connected and a session exists.
+            if (SDPConnected && session != null) sdp.flashLed1();
         }
 
         private void importADIsimPLL(string ADIsimPLL_import_file)
@@ -324,12 +324,12 @@ namespace GalviRen
             {
                 log("Connection failed: " + ex.Message);
             }
-            DeviceConnectionStatus.Text = protocol ? "SDP board connected" : FirmwareLoaded ? "USB adapter connected" : "Not connected";
+            DeviceConnectionStatus.Text = SDPConnected ? "SDP board connected" : FirmwareLoaded ? "USB adapter connected" : "Not connected";
         }
 
         private void ConnectUSBAdapter()
         {
-            protocol = false;
+            SDPConnected = false;
             FirmwareLoaded = false;
             usbDevices = new USBDeviceList(CyConst.DEVICES_CYUSB);
             connectedDevice = usbDevices[AdapterVendorId, AdapterProductId] as CyFX2Device;
@@ -353,10 +353,10 @@ namespace GalviRen
 
         private void ConnectSDP()
         {
-            protocol = false;
+            SDPConnected = false;
             sdp = new SdpBase();
             session = new Spi(sdp.ID1Connector);
-            g_session = new Gpio(sdp.ID1Connector);
+            gpioSession = new Gpio(sdp.ID1Connector);
             try
             {
                 configQuiet(sdp.ID1Connector, 3);
@@ -366,7 +366,7 @@ namespace GalviRen
                 log("The SDP board's firmware has no quiet mode; update it. " + ex.Message);
                 messageShownToUser = true;
             }
-            protocol = true;
+            SDPConnected = true;
             log("SDP board connected.");
         }
 
@@ -382,7 +382,7 @@ namespace GalviRen
                 log("\"" + hexWord + "\" is not a hex word; nothing written.");
                 return;
             }
-            if (protocol && session != null)
+            if (SDPConnected && session != null)
             {
                 session.wordSize = bits;
                 session.writeU32(new uint[] { word });

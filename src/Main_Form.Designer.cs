@@ -275,8 +275,8 @@ namespace GalviRen
         private static bool XferSuccess;
         private static sdpApi1.SdpBase sdp;
         private sdpApi1.Spi session;
-        private sdpApi1.Gpio g_session;
-        private bool protocol;
+        private sdpApi1.Gpio gpioSession;
+        private bool SDPConnected;
         private uint MOD;
         private uint FRAC;
         private uint INT;
