@@ -1,17 +1,8 @@
-using CyUSB;
-using IniParser;
-using IniParser.Model;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using System.Windows.Forms;
-
-
-
 
 namespace GalviRen
 {
